@@ -1,0 +1,10 @@
+namespace Game.Logic
+{
+    /// <summary>
+    /// A bean with this interface is initialised by BeanFactory once it is built.
+    /// </summary>
+    public interface IInitialize
+    {
+        void Initialize();
+    }
+}
