@@ -16,7 +16,7 @@ namespace Fly.UI {
             gameTimer = BeanFactory.GetBean<GameTimer>();
             levelManager = BeanFactory.GetBean<LevelManager>();
             // Runs every 1.0 s, so the frame count shown by UpdateUI is frames per second.
-            gameTimer.AddCallback(UpdateUI, 1.0f);
+            gameTimer.AddCallback<GameEvent>(UpdateUI, 1.0f, null, true);
             GetGameEventManager().AddListener(GameEvent.GAME_PAUSE, UpdateUI);
             GetGameEventManager().AddListener(GameEvent.TICK, OnTick);
         }
@@ -28,6 +28,9 @@ namespace Fly.UI {
             if (missionLabel != null) {
                 missionLabel.GetComponent<TextMeshProUGUI>().text = levelManager.GetCurrentLevel().Name;
             }
+            var playerManager = BeanFactory.GetBean<IPlayerManager>();
+            UnityEngine.GameObject.Find("UI Canvas/LightningButton").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(playerManager.UseLightning);
+            UnityEngine.GameObject.Find("UI Canvas/ShieldButton").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(playerManager.UseShield);
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ namespace Fly.UI {
         protected override void InitUI(GameEvent gameEvent = null) {
             var ui = UnityEngine.GameObject.Find("UI Canvas").transform;
             pane = ui.Find("GuidePane");
+            Hide(pane, false);
             InitButtons();
             var gameEventManager = GetGameEventManager();
             // Shown again when SHOW_GUIDE is broadcast, on any level.

@@ -108,6 +108,11 @@ namespace Game.Logic
             return language.name;
         }
 
+        public IList<LanguageItem> GetLanguages()
+        {
+            return LANGS;
+        }
+
         /// <summary>
         /// Returns null for a missing key rather than throwing, so callers have to cope with null
         /// text.
