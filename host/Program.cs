@@ -58,8 +58,8 @@ namespace Host
             string arg = words.Length > 1 ? words[1].Trim() : "";
             switch (words[0])
             {
-                case "wait":
-                    for (int i = (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / FRAME); i > 0 && !quit; i--)
+                case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                    for (int i = (int)Math.Round(seconds / FRAME); i > 0 && !quit; i--)
                         Engine.Step(FRAME);
                     return "";
                 case "click":
