@@ -41,6 +41,8 @@ namespace Tests
             Start();
             Assert.StartsWith("V", Text("UI Canvas/Version"));
             Assert.EndsWith(" test", Text("UI Canvas/Version"));
+            Assert.Contains(" plane-03 at ", Run("screen"));
+            Assert.False(Visible("Player"));
             Click(MENU + "StartButton");
             Assert.True(Visible(LIST + "CloseButton"));
             Assert.False(Visible(MENU + "StartButton"));

@@ -39,6 +39,7 @@ namespace Fly
             BeanFactory.GetBean<EnhanceManager>();
             BeanFactory.GetBean<AdManager>();
             BeanFactory.GetBean<AnalyticsManager>();
+            BeanFactory.GetBean<AgentRenderer>();
 
             if (levelManager.IsMockLevel())
             {
@@ -48,7 +49,6 @@ namespace Fly
             }
             else
             {
-                BeanFactory.GetBean<AgentRenderer>();
                 new GameLevelUI();
                 new GamePauseMenu();
                 new GameStartPane();
