@@ -61,6 +61,10 @@ namespace Tests
             timer.RemoveCallback(callback);
             Tick(1f);
             Assert.Equal(1, calls);
+            timer.AddCallback(() => timer.RemoveCallback(callback), 0.1f);
+            timer.AddCallback(callback, 0.1f);
+            Tick(0.1f);
+            Assert.Equal(1, calls);
         }
 
         [Fact]

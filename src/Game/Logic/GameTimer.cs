@@ -34,10 +34,11 @@ namespace Game.Logic
             float duration = (float)gameEvent.Data;
             time += duration;
 
-            // check callback function
+            // check callback function, skipping those that an earlier callback removed
             foreach (CallbackItem item in new List<CallbackItem>(callbacks))
             {
-                CheckCallback(item, duration);
+                if (callbacks.Contains(item))
+                    CheckCallback(item, duration);
             }
         }
 
