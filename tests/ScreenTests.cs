@@ -256,9 +256,16 @@ namespace Tests
         [Fact]
         public void MusicFollowsPlayAndPause()
         {
+            Start();
+            Click(MENU + "SettingButton");
+            Click(SETTING + "CloseButton");
+            Assert.False(GameObject.Find("GameController").GetComponent<AudioSource>().isPlaying);
             Start("1");
             AudioSource music = GameObject.Find("GameController").GetComponent<AudioSource>();
             Assert.Equal("bg", music.clip.name);
+            Assert.False(music.isPlaying);
+            Click("UI Canvas/PauseButton");
+            Click(PAUSE + "ButtonsPane/ResumeButton");
             Assert.False(music.isPlaying);
             Click("UI Canvas/GuidePane/CloseButton");
             Assert.True(music.isPlaying);

@@ -52,6 +52,9 @@ namespace Fly.UI
 
         private void OnResume(GameEvent gameEvent)
         {
+            // Music plays only while the level runs, so a pause before or after it stays silent.
+            if (levelManager.GetStatus() != GameStatus.RUNNING)
+                return;
             bgAudioSource.Play();
         }
     }
