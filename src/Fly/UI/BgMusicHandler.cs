@@ -53,7 +53,7 @@ namespace Fly.UI
         private void OnResume(GameEvent gameEvent)
         {
             // Music plays only while the level runs, so a pause before or after it stays silent.
-            if (levelManager.GetStatus() != GameStatus.RUNNING)
+            if (!levelManager.IsRunning())
                 return;
             bgAudioSource.Play();
         }
